@@ -261,8 +261,8 @@ public class GamePlayScript : MonoBehaviour {
 		int current_Level = PlayerPrefs.GetInt ("C_Level");
 		print ("CURRENT Level IS : "+current_Level);
 		int Cash = PlayerPrefs.GetInt ("Cash");
-		RewardCash.text = ""+Levelscash[current_Level];
-		Cash += Levelscash [current_Level];
+		RewardCash.text = ""+Levelscash[current_Level-1];
+		Cash += Levelscash [current_Level-1];
 		PlayerPrefs.SetInt ("Cash",Cash);
 		if (current_Level == ur_Level) {
 			ur_Level++;
