@@ -170,10 +170,7 @@ public class GamePlayScript : MonoBehaviour {
 	public void UpdateNosCountText()
 	{
 		nosCountText.text = NosCount+"";
-		// The button is disabled at zero and nothing here enables it again.
-		if (NosCount == 0) {
-			NosButton.interactable = false;
-		}
+		NosButton.interactable = NosCount > 0;
 	}
 	/// <summary>
 	/// WaitForSeconds uses scaled time, so the 2.4 second countdown stalls while paused.

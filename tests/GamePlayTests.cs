@@ -93,9 +93,13 @@ public class GamePlayTests
 	public void VideoGivesThreeNitroOnlyWhenAvailable()
 	{
 		GamePlayScript game = Level (1);
+		GamePlayScript.NosCount = 0;
+		game.UpdateNosCountText ();
+		Assert.False (game.NosButton.interactable);
 		game.AddNosOnVideo ();
 		Program.Wait (0.1f);
 		Assert.Equal ("7", game.nosCountText.text);
+		Assert.True (game.NosButton.interactable);
 		Assert.False (game.NosPanel.activeSelf);
 		Assert.True (game.nosAddSuccessfullyText.activeSelf);
 		Assert.Equal ("3", game.Starttext.text);
