@@ -156,11 +156,11 @@ public class GamePlayScript : MonoBehaviour {
 		NosCount = nos;
 		UpdateNosCountText ();
 		NosPanel.SetActive (false);
-		StartCoroutine (NosssAdsss());
+		StartCoroutine (ShowNosAdded());
 		StartGame ();
 	}
 
-	IEnumerator NosssAdsss()
+	IEnumerator ShowNosAdded()
 	{
 		nosAddSuccessfullyText.SetActive (true);
 		yield return new WaitForSeconds (2f);
