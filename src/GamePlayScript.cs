@@ -283,10 +283,10 @@ public class GamePlayScript : MonoBehaviour {
 		int nos = PlayerPrefs.GetInt ("NosAmount");
 		nos++;
 		PlayerPrefs.SetInt ("NosAmount", nos);
-		StartCoroutine (AdNosOnComplete());
+		StartCoroutine (ShowNosOnComplete());
 	}
 
-	IEnumerator AdNosOnComplete()
+	IEnumerator ShowNosOnComplete()
 	{
 		NosOnComplete.SetActive (true);
 		yield return new WaitForSeconds (2f);
